@@ -1,37 +1,74 @@
-using Microsoft.AspNetCore.Mvc;
-using Microsoft.Extensions.Configuration;
+using System.Configuration;
+using System.Web.Mvc;
 using Stimulsoft.Base;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Mvc;
 using System;
+using TestSystem.Models;
+using TestSystem.ViewModels;
 
 namespace TestSystem.Controllers;
 
 public class HomeController : Controller
 {
-	private readonly IConfiguration _config;
+	TestsystemEntities db = new TestsystemEntities();
 
-	public HomeController(IConfiguration config)
+	public HomeController()
 	{
-		_config = config;
-		var licenseKey = _config.GetValue<string>("StimulsoftKey");
+		var licenseKey = ConfigurationManager.AppSettings["StimulsoftKey"];
 		// StiLicense.Key is static, so each request's controller construction resets it
 		// process-wide; a missing config entry assigns null.
 		StiLicense.Key = licenseKey;
 	}
-	public IActionResult Index()
+	public ActionResult Index()
 	{
 		return View();
 	}
 
-	public IActionResult GetPrinter()
+	[HttpPost]
+	public ActionResult Login(loginModel model)
+	{
+		User user = db.Users.Find(model.loginid ?? "");
+		if (user == null || user.password != model.loginpassword)
+		{
+			ModelState.AddModelError("", "Wrong id or password.");
+		}
+		else if (user.approval != true)
+		{
+			ModelState.AddModelError("", "Your sign-up is not approved yet.");
+		}
+		else
+		{
+			Session["loginid"] = user.userid;
+			return RedirectToAction("Index", user.usertype == "admin" ? "Admin" : "Student");
+		}
+		return View("Index", model);
+	}
+
+	[HttpPost]
+	public ActionResult SignUp(loginModel model)
+	{
+		if (db.Users.Find(model.signupid ?? "") != null)
+		{
+			ModelState.AddModelError("", "This id is already taken.");
+		}
+		if (ModelState.IsValid)
+		{
+			db.Users.Add(new User { userid = model.signupid, password = model.signuppsw, fullname = model.fullname, usertype = "student", approval = false });
+			db.SaveChanges();
+			ViewBag.Message = "Signed up: you can sign in once an admin approves you.";
+		}
+		return View("Index", model);
+	}
+
+	public ActionResult GetPrinter()
 	{
 		StiReport report = new();
 		report.Load(StiNetCoreHelper.MapWebRootPath(this, "/report.mrt"));
 		return StiNetCoreViewer.GetReportResult(this, report);
 	}
 
-	public IActionResult ViewerEventPrinter()
+	public ActionResult ViewerEventPrinter()
 	{
 		// Every viewer event first runs a full blocking collection and waits for pending
 		// finalizers.
