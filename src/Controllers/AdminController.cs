@@ -158,7 +158,7 @@ namespace TestSystem.Controllers
             {
                 searchins = null;
             }
-            DateTime searchexpiry = Convert.ToDateTime(Request["searchExpiryDate"]);//expiry datetime
+            DateTime searchexpiry = Convert.ToDateTime(Request["searchExpiryDate"] == "" ? null : Request["searchExpiryDate"]);//expiry datetime, none when left empty
             //make 4 conditions
             //1-instructor != null && tittle != null && expirydate
             if (searchins != null && serachtittle != null && (DateTime.Compare(searchexpiry, DefaultDateTime) != 0))
@@ -448,7 +448,7 @@ namespace TestSystem.Controllers
                 throw ex1;
             }
             
-            return RedirectToAction("addQuestion");
+            return RedirectToAction("AddQuestion");
         }
         [HttpPost]
         [NoDirectAccess]      //filter attribute custom made
