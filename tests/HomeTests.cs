@@ -45,12 +45,11 @@ public class HomeTests
     }
 
     [Theory]
-    [InlineData("Admin/Index")]
-    [InlineData("Student/TakeQuiz")]
-    public void PagesOpenedWithoutALinkOfThisSiteGoHome(string path)
+    [InlineData(null)]
+    [InlineData("http://elsewhere.test/")]
+    public void PagesOpenedWithoutALinkOfThisSiteGoHome(string referer)
     {
-        var browser = new Browser(referer: false, redirect: false);
-        var response = browser.Send(path);
+        var response = new Browser(referer, redirect: false).Send("Admin/Index");
         Assert.Equal(HttpStatusCode.Found, response.StatusCode);
         Assert.Equal("/", response.Headers.Location.OriginalString);
     }

@@ -64,11 +64,11 @@ public sealed class Browser
 {
     readonly HttpClient http;
 
-    public Browser(bool referer = true, bool redirect = true)
+    public Browser(string referer = Site.Url, bool redirect = true)
     {
         http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = redirect })
             { BaseAddress = new Uri(Site.Url) };
-        if (referer) http.DefaultRequestHeaders.Referrer = new Uri(Site.Url);
+        if (referer != null) http.DefaultRequestHeaders.Referrer = new Uri(referer);
     }
 
     public HttpResponseMessage Send(string path) => http.GetAsync(path).Result;
