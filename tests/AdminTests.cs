@@ -1,3 +1,4 @@
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -84,8 +85,9 @@ public class AdminTests
     public void DeleteQuizTakesItsQuestions()
     {
         var quizId = Site.NewQuiz(admin, "Gone", "G", 2).ToString();
-        Assert.Equal("true", admin.Get("Admin/DeleteQuiz?QuizId=" + quizId));
-        Assert.Equal("false", admin.Get("Admin/DeleteQuiz?QuizId=" + quizId));
+        Assert.Equal(HttpStatusCode.NotFound, admin.Send("Admin/DeleteQuiz?QuizId=" + quizId).StatusCode);
+        Assert.Equal("true", Site.PostWithToken(admin, "Admin/DeleteQuiz?QuizId=" + quizId, "Admin/ViewQuiz"));
+        Assert.Equal("false", Site.PostWithToken(admin, "Admin/DeleteQuiz?QuizId=" + quizId, "Admin/ViewQuiz"));
         Assert.Equal(0, Count(admin.Post("Admin/ViewQuestions?quizId=" + quizId), "<tr>"));
     }
 
@@ -102,7 +104,7 @@ public class AdminTests
         Assert.Contains("Options should be Range [1 to 4]", Save("5"));
         Assert.Equal("SuccessFully Updated", Save("4"));
         Assert.Contains("<option selected=\"selected\" value=\"4\">opt-4</option>", admin.Post("Admin/EditQuestion?QuesId=" + ids[0]));
-        Assert.Equal("true", admin.Get("Admin/DeleteQuestion?QuesId=" + ids[1]));
+        Assert.Equal("true", Site.PostWithToken(admin, "Admin/DeleteQuestion?QuesId=" + ids[1], "Admin/ViewQuestions?quizId=" + quizId, get: false));
         Assert.Contains("Questions: 1", admin.Get("Admin/ShowQuiz?QuizId=" + quizId));
         Assert.Contains("Changed", admin.Post("Admin/ViewQuestions?quizId=" + quizId));
     }
@@ -125,6 +127,8 @@ public class AdminTests
         Assert.Matches(@"admin1</td>\s*<td>Marked</td>\s*<td>6 / 10</td>\s*<td>60%</td>\s*<td>Pass</td>", admin.Get("Admin/ViewResult"));
         Assert.Equal("SuccessFully Updated", Save("4"));
         Assert.Matches(@"admin1</td>\s*<td>Marked</td>\s*<td>4 / 10</td>\s*<td>40%</td>\s*<td>Fail</td>", admin.Get("Admin/ViewResult"));
+        Site.PostWithToken(admin, "Admin/DeleteQuiz?QuizId=" + quizId, "Admin/ViewQuiz");
+        Assert.Matches(@"admin1</td>\s*<td></td>\s*<td>4 / 10</td>", admin.Get("Admin/ViewResult"));
     }
 
     [Fact]
@@ -134,9 +138,11 @@ public class AdminTests
         string Save(string current, string next, string retype) =>
             admin.Post("Admin/PartialViewSetting", "currentPsw", current, "newPsw", next, "retypePsw", retype);
         Assert.Contains("InCorrect Current Password.", Save("wrong", "x", "x"));
+        Assert.Contains("Please sign in again.", new Browser().Post("Admin/PartialViewSetting", "currentPsw", "admin123", "newPsw", "x", "retypePsw", "x"));
         Assert.Contains("New Password is required", Save("admin123", "", ""));
         Assert.Contains("Password Mismatched", Save("admin123", "x", "y"));
         Assert.Equal("SuccessFully Updated", Save("admin123", "changed", "changed"));
+        Assert.NotEqual("changed", Site.Query("select password from User where userid = 'admin'"));
         Assert.Contains("Wrong id or password.", new Browser().SignIn("admin", "admin123"));
         Assert.Contains("<h1>Admin</h1>", new Browser().SignIn("admin", "changed"));
         Assert.Equal("SuccessFully Updated", Save("changed", "admin123", "admin123"));

@@ -11,6 +11,7 @@ public class HomeTests
     {
         Site.Admin();
         Site.NewStudent("home1");
+        Assert.NotEqual("pw", Site.Query("select password from User where userid = 'home1'"));
     }
 
     [Fact]

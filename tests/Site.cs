@@ -10,12 +10,14 @@ public sealed class Site : IDisposable
 {
     public const string Url = "http://127.0.0.1:18080/";
     readonly Process start;
+    static string db;
 
     public Site()
     {
         var root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "start"))) root = Path.GetDirectoryName(root);
-        File.Delete(Path.Combine(root, "src", "App_Data", "testsystem.db"));
+        db = Path.Combine(root, "src", "App_Data", "testsystem.db");
+        File.Delete(db);
         start = Process.Start(new ProcessStartInfo(Path.Combine(root, "start"), "18080"));
         for (var tries = 0; ; tries++)
         {
@@ -25,6 +27,21 @@ public sealed class Site : IDisposable
     }
 
     public void Dispose() => start.Kill(true);
+
+    // What the sqlite3 shell prints for a query of the site's database.
+    public static string Query(string sql)
+    {
+        var shell = Process.Start(new ProcessStartInfo("sqlite3", new[] { db, sql }) { RedirectStandardOutput = true });
+        return shell.StandardOutput.ReadToEnd().Trim();
+    }
+
+    // Posts a form of the page at path with the page's anti-forgery token.
+    public static string PostWithToken(Browser browser, string path, string page, bool get = true)
+    {
+        var html = get ? browser.Get(page) : browser.Post(page);
+        var token = Regex.Match(html, @"name=""__RequestVerificationToken"" type=""hidden"" value=""([^""]+)""").Groups[1].Value;
+        return browser.Post(path, "__RequestVerificationToken", token);
+    }
 
     public static int NewQuiz(Browser admin, string title, string instructor, int questions,
         string upload = "2026-01-01", string expiry = "2099-01-01")

@@ -45,6 +45,20 @@ public class StudentTests
         Assert.Contains("Result: Fail", result);
     }
 
+    // Answers the one question whose right option is 1 in every slot.
+    [Fact]
+    public void AnswersAreMarkedAgainstTheQuestionsServed()
+    {
+        var quizId = Site.NewQuiz(admin, "Served", "Sam", 5).ToString();
+        admin.Post("Admin/AddQuestion", "quizid", quizId, "question1", "Odd", "opt1", "a", "opt2", "b", "opt3", "c", "opt4", "d", "ans", "1");
+        var odd = Regex.Matches(admin.Post("Admin/ViewQuestions?quizId=" + quizId), @"EditQuestion\?QuesId=(\d+)").Last().Groups[1].Value;
+        var student = Site.NewStudent("std5");
+        student.Post("Student/StartQuiz", "takenQuizId", quizId);
+        student.Get("Student/QuizQuestion");
+        var result = student.Post("Student/EndQuiz", Enumerable.Range(1, 5).SelectMany(i => new[] { "radio" + i, "1:" + odd }).ToArray());
+        Assert.Contains("Result: Fail", result);
+    }
+
     [Fact]
     public void TakeQuizListsOnlyQuizzesWithMoreThanFiveQuestionsNotExpired()
     {
@@ -65,9 +79,11 @@ public class StudentTests
         string Save(string current, string next, string retype) =>
             student.Post("Student/PartialViewSetting", "currentPsw", current, "newPsw", next, "retypePsw", retype);
         Assert.Contains("InCorrect Current Password.", Save("wrong", "x", "x"));
+        Assert.Contains("Please sign in again.", new Browser().Post("Student/PartialViewSetting", "currentPsw", "pw", "newPsw", "x", "retypePsw", "x"));
         Assert.Contains("New Password is required", Save("pw", "", ""));
         Assert.Contains("Password Mismatched", Save("pw", "x", "y"));
         Assert.Equal("SuccessFully Updated", Save("pw", "new", "new"));
+        Assert.NotEqual("new", Site.Query("select password from User where userid = 'std4'"));
         Assert.Contains("<h1>Student</h1>", new Browser().SignIn("std4", "new"));
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 using System.Web.Mvc;
 using TestSystem.Models;
 using TestSystem.ViewModels;
@@ -48,7 +49,7 @@ namespace TestSystem.Controllers
                     quiz.totalmarks = quiz.singlemark * quiz.totalquestion;
                     db.Quizs.Add(quiz);
                     db.SaveChanges();
-                    int quizId = db.Quizs.DefaultIfEmpty().Max(r => r == null ? 0 : r.quizid);
+                    int quizId = quiz.quizid;
                     Session["maxQuizId"] = quizId; //for redirect from addQuiz to prepareQuiz
 
 					return RedirectToAction("PrepareQuiz");
@@ -71,10 +72,11 @@ namespace TestSystem.Controllers
         public ActionResult RequestHandler(FormCollection formcollection)
         {
             string ids = formcollection["userids"];
-            string[] idStringArray = ids.Split(',');
+            string[] idStringArray = ids == null ? new string[0] : ids.Split(',');
             foreach (var item in idStringArray)
             {
                 var record = db.Users.Find(item);
+                if (record == null) continue;
                 record.approval = true;
                 db.SaveChanges();
             }
@@ -95,7 +97,7 @@ namespace TestSystem.Controllers
             {
                 throw ex1;
             }
-            int quizId = db.Quizs.DefaultIfEmpty().Max(r => r == null ? 0 : r.quizid);
+            int quizId = quiz.quizid;
             Session["maxQuizId"] = quizId; //for redirect from addQuiz to prepareQuiz
 
             return RedirectToAction("PrepareQuiz");
@@ -123,6 +125,7 @@ namespace TestSystem.Controllers
 
                 Quiz q = db.Quizs.Find(ques.quizid);
                 q.totalquestion = q.totalquestion + 1;
+                q.totalmarks = q.singlemark * q.totalquestion;
                 db.SaveChanges();
             }
             catch(Exception ex1)
@@ -204,7 +207,9 @@ namespace TestSystem.Controllers
         }
 		
 		
-		[NoDirectAccess]      //filter attribute custom made
+		[HttpPost]
+        [ValidateAntiForgeryToken]
+        [NoDirectAccess]      //filter attribute custom made
         public JsonResult DeleteQuiz(int QuizId)
         {
             bool returnresult = false;
@@ -278,6 +283,7 @@ namespace TestSystem.Controllers
                 QuizRecord.instructor = model.instructor;
                 QuizRecord.passingpercent = model.passingpercent;
                 QuizRecord.singlemark = model.singlemark;
+                QuizRecord.totalmarks = QuizRecord.singlemark * QuizRecord.totalquestion;
                 QuizRecord.expirydate = QuizRecord.expirydate.Value.AddDays(model.daysExtended);
                 db.SaveChanges();
                 return Content("SuccessFully Updated");
@@ -332,7 +338,9 @@ namespace TestSystem.Controllers
         }
 		
 		
-		[NoDirectAccess]      //filter attribute custom made
+		[HttpPost]
+        [ValidateAntiForgeryToken]
+        [NoDirectAccess]      //filter attribute custom made
         public JsonResult DeleteQuestion(int QuesId)
         {
             bool returnresult = false;
@@ -349,6 +357,7 @@ namespace TestSystem.Controllers
 
                 Quiz q = db.Quizs.Where(x => x.quizid == ques.quizid).FirstOrDefault();
                 q.totalquestion = q.totalquestion - 1;
+                q.totalmarks = q.singlemark * q.totalquestion;
                 db.SaveChanges();
                 returnresult = true;
             }
@@ -363,7 +372,7 @@ namespace TestSystem.Controllers
             foreach (Result r in Ret)
             {
                 Quiz q = db.Quizs.Where(m => m.quizid == r.quizid).FirstOrDefault();
-                r.tittle = q.tittle;
+                r.tittle = q?.tittle; //the quiz of a result may have been deleted
             }
 
             return View(Ret);
@@ -441,6 +450,7 @@ namespace TestSystem.Controllers
           
                 Quiz q = db.Quizs.Find(ques.quizid);
                 q.totalquestion = q.totalquestion + 1;
+                q.totalmarks = q.singlemark * q.totalquestion;
                 db.SaveChanges();
             }
             catch(Exception ex1)
@@ -461,10 +471,14 @@ namespace TestSystem.Controllers
             if (currentUserId != null && currentUserId != "")
             {
                 User user = db.Users.Find(currentUserId);
-                if (user.password != model.currentPsw)
+                if (!Crypto.VerifyHashedPassword(user.password, model.currentPsw ?? ""))
                 {
                     ModelState.AddModelError("incoorectCurrentPsw", "InCorrect Current Password.");
                 }
+            }
+            else
+            {
+                ModelState.AddModelError("", "Please sign in again.");
             }
 
 
@@ -472,11 +486,17 @@ namespace TestSystem.Controllers
             if (ModelState.IsValid)
             {
                 User record = db.Users.Find(currentUserId);
-                record.password = model.retypePsw; //change password
+                record.password = Crypto.HashPassword(model.retypePsw); //change password
                 db.SaveChanges();
                 return Content("SuccessFully Updated");
             }
             return PartialView("partialViewSetting", model);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) db.Dispose();
+            base.Dispose(disposing);
         }
     }
 }

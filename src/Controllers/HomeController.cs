@@ -1,4 +1,5 @@
 using System.Configuration;
+using System.Web.Helpers;
 using System.Web.Mvc;
 using Stimulsoft.Base;
 using Stimulsoft.Report;
@@ -29,7 +30,7 @@ public class HomeController : Controller
 	public ActionResult Login(loginModel model)
 	{
 		User user = db.Users.Find(model.loginid ?? "");
-		if (user == null || user.password != model.loginpassword)
+		if (user == null || !Crypto.VerifyHashedPassword(user.password, model.loginpassword ?? ""))
 		{
 			ModelState.AddModelError("", "Wrong id or password.");
 		}
@@ -54,7 +55,7 @@ public class HomeController : Controller
 		}
 		if (ModelState.IsValid)
 		{
-			db.Users.Add(new User { userid = model.signupid, password = model.signuppsw, fullname = model.fullname, usertype = "student", approval = false });
+			db.Users.Add(new User { userid = model.signupid, password = Crypto.HashPassword(model.signuppsw ?? ""), fullname = model.fullname, usertype = "student", approval = false });
 			db.SaveChanges();
 			ViewBag.Message = "Signed up: you can sign in once an admin approves you.";
 		}
@@ -76,5 +77,11 @@ public class HomeController : Controller
 		GC.WaitForPendingFinalizers();
 		GC.SuppressFinalize(this);
 		return StiNetCoreViewer.ViewerEventResult(this);
+	}
+
+	protected override void Dispose(bool disposing)
+	{
+		if (disposing) db.Dispose();
+		base.Dispose(disposing);
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 using System.Web.Mvc;
 using TestSystem.ViewModels;
 using TestSystem.Models;
@@ -34,17 +35,21 @@ namespace TestSystem.Controllers
             if (LoginId != null && LoginId != "")
             {
                 User user = db.Users.Find(LoginId);
-                if (user.password != model.currentPsw)
+                if (!Crypto.VerifyHashedPassword(user.password, model.currentPsw ?? ""))
                 {
                     ModelState.AddModelError("incoorectCurrentPsw", "InCorrect Current Password.");
                 }
+            }
+            else
+            {
+                ModelState.AddModelError("", "Please sign in again.");
             }
 
 
             if (ModelState.IsValid)
             {
                 User user = db.Users.Find(LoginId);
-                user.password = model.retypePsw;
+                user.password = Crypto.HashPassword(model.retypePsw);
                 db.SaveChanges();
 
                 return Content("SuccessFully Updated");
@@ -105,6 +110,7 @@ namespace TestSystem.Controllers
                 count--;
 
             }
+            Session["quizQuestionIds"] = quizQuestions.Select(x => x.questionid).ToList(); //EndQuiz marks these
             return View(quizQuestions);
         }
 
@@ -146,7 +152,7 @@ namespace TestSystem.Controllers
                 {
                     view.Attempted ++;
                     string[] ans = collection["radio" + i].Split(':');
-                    var quest = db.Questions.Find(Int32.Parse(ans[1]));
+                    var quest = db.Questions.Find(((List<int>)Session["quizQuestionIds"])[i - 1]); //the question served in this slot
                     if (quest.ans.Equals(ans[0]))
                     {
                         view.Correct ++;
@@ -190,5 +196,11 @@ namespace TestSystem.Controllers
         }
 
         //Student Access end Here
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) db.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }
