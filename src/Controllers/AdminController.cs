@@ -49,8 +49,7 @@ namespace TestSystem.Controllers
                     quiz.totalmarks = quiz.singlemark * quiz.totalquestion;
                     db.Quizs.Add(quiz);
                     db.SaveChanges();
-                    int quizId = quiz.quizid;
-                    Session["maxQuizId"] = quizId; //for redirect from addQuiz to prepareQuiz
+                    Session["maxQuizId"] = quiz.quizid; //for redirect from addQuiz to prepareQuiz
 
 					return RedirectToAction("PrepareQuiz");
                 }
@@ -97,8 +96,7 @@ namespace TestSystem.Controllers
             {
                 throw ex1;
             }
-            int quizId = quiz.quizid;
-            Session["maxQuizId"] = quizId; //for redirect from addQuiz to prepareQuiz
+            Session["maxQuizId"] = quiz.quizid; //for redirect from addQuiz to prepareQuiz
 
             return RedirectToAction("PrepareQuiz");
         }
@@ -258,8 +256,7 @@ namespace TestSystem.Controllers
 		[NoDirectAccess]      //filter attribute custom made
         public ActionResult ShowAdminSetting()
         {
-            AdminSettingViewModal mymodal;
-            return PartialView("partialViewSetting", mymodal = new AdminSettingViewModal());
+            return PartialView("partialViewSetting", new AdminSettingViewModal());
         }
 		
 		

@@ -24,8 +24,7 @@ namespace TestSystem.Controllers
         [NoDirectAccess]
         public ActionResult ShowStdSetting()
         {
-            AdminSettingViewModal Obj = new AdminSettingViewModal();
-            return PartialView("partialViewSetting", Obj);
+            return PartialView("partialViewSetting", new AdminSettingViewModal());
         }
 
         [NoDirectAccess]
@@ -131,7 +130,7 @@ namespace TestSystem.Controllers
         [NoDirectAccess]
         public ActionResult EndQuiz(FormCollection collection)
         {
-            Quiz q = db.Quizs.Find((int)Session["takenQuizId"]);
+            Quiz q = db.Quizs.Find(Session["takenQuizId"]);
 
             ResultGenerateViewModel view = new ResultGenerateViewModel();
             view.TotalQuestions = 5;
