@@ -145,7 +145,7 @@ namespace TestSystem.Controllers
 		[NoDirectAccess]      //filter attribute custom made
         public ActionResult ViewQuiz()
         {
-            DateTime DefaultDateTime = new DateTime(1, 1, 1);
+            DateTime DefaultDateTime = DateTime.MinValue;
             //come to this action result after succesfully added Quiz
             //get serach fields
 
