@@ -391,24 +391,20 @@ namespace TestSystem.Controllers
         {
             if (ModelState.IsValid)
             {
-                if (ModelState.IsValid)
+                Result resultRecord = db.Results.Find(model.resultid);
+                resultRecord.obtained_marks = model.obtained_marks;
+                resultRecord.percentage = (int)(((double)resultRecord.obtained_marks.Value / model.totalMarks) * 100);
+                Quiz quiz = db.Quizs.Where(m => m.quizid == resultRecord.quizid).FirstOrDefault();
+                if (resultRecord.percentage >= quiz.passingpercent)
                 {
-                    Result resultRecord = db.Results.Find(model.resultid);
-                    resultRecord.obtained_marks = model.obtained_marks;
-                    resultRecord.percentage = (int)(((double)resultRecord.obtained_marks.Value / model.totalMarks) * 100);
-                    Quiz quiz = db.Quizs.Where(m => m.quizid == resultRecord.quizid).FirstOrDefault();
-                    if (resultRecord.percentage >= quiz.passingpercent)
-                    {
-                        resultRecord.result1 = "Pass";
-                    }
-                    else
-                    {
-                        resultRecord.result1 = "Fail";
-                    }
-                    db.SaveChanges();
-                    return Content("SuccessFully Updated");
+                    resultRecord.result1 = "Pass";
                 }
-                return PartialView("partialResultEdit", model);
+                else
+                {
+                    resultRecord.result1 = "Fail";
+                }
+                db.SaveChanges();
+                return Content("SuccessFully Updated");
             }
             return PartialView("partialResultEdit", model);
         }
