@@ -25,7 +25,6 @@ namespace TestSystem.Controllers
         [NoDirectAccess]      //filter attribute custom made
         public ActionResult Approval()
         {
-            db.Users.ToList();
             return View(db.Users.Where(x => x.approval == false).ToList());
         }
 		
