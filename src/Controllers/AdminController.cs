@@ -48,7 +48,7 @@ namespace TestSystem.Controllers
                     quiz.totalmarks = quiz.singlemark * quiz.totalquestion;
                     db.Quizs.Add(quiz);
                     db.SaveChanges();
-                    Session["maxQuizId"] = quiz.quizid; //for redirect from addQuiz to prepareQuiz
+                    Session["prepareQuizId"] = quiz.quizid; //for redirect from addQuiz to prepareQuiz
 
 					return RedirectToAction("PrepareQuiz");
                 }
@@ -95,7 +95,7 @@ namespace TestSystem.Controllers
             {
                 throw ex1;
             }
-            Session["maxQuizId"] = quiz.quizid; //for redirect from addQuiz to prepareQuiz
+            Session["prepareQuizId"] = quiz.quizid; //for redirect from addQuiz to prepareQuiz
 
             return RedirectToAction("PrepareQuiz");
         }
@@ -115,7 +115,7 @@ namespace TestSystem.Controllers
 
                 //increment the number of question of that quiz
 
-                Session["maxQuizId"] = ques.quizid;
+                Session["prepareQuizId"] = ques.quizid;
                 db.Questions.Add(ques);
                 db.SaveChanges();
 
